@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Linq;
+using Soldedex.actions;
+using Soldedex.attributes;
+using Soldedex.conditions;
+using Soldedex.entities;
+using Soldedex.entities.triggers;
+using Soldedex.events;
+using Soldedex.math;
+using Soldedex.utils.ids;
+
+namespace YawpSoldedex.actions {
+    public class RunOnePerEventConditional : Action {
+
+        IEnumerable<Action> actions;
+        string eventID;
+
+        public RunOnePerEventConditional(global::Soldedex.Match m, IEnumerable<Action> actions, string eventID) : base(m) {
+            this.actions = actions;
+            this.eventID = eventID;
+        }
+
+        RunOnePerEventAction subAction;  
+
+        public override IEnumerable<Action> execute() {
+            // A new sub-action is built on every execute, so its per-event state starts fresh each
+            // run.
+            subAction = new RunOnePerEventAction(Match, actions.ToList());
+
+            // The event filter asks the same subAction instance that is being scheduled, so the
+            // filter and the actions it guards share one state.
+            yield return subAction.When(new Event(eventID).Where(context => subAction.CanRunEvent(context)));
+        }
+    }
+}

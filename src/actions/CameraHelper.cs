@@ -1,0 +1,64 @@
+/*
+ * Builds camera transition effects toward a named key, optionally for one player. TransitionTo
+ * overwrites the stored key and player, so later calls to TransitionIn reuse them. Every effect is
+ * sent as important without waiting for a response.
+ */
+using Soldedex.utils.ids;
+using Soldedex.messages.effect;
+
+using Soldedex.context;
+using Soldedex.entities;
+using Soldedex.messages;
+using Soldedex.reactions;
+using Soldedex.utils;
+
+namespace Soldedex.actions {
+  public class CameraHelper {
+    private string cameraKey;
+    private AccountID playerID;
+
+    public CameraHelper(string ck) {
+      this.cameraKey = ck;
+    }
+
+    public CameraHelper(string ck, AccountID pid) {
+      this.cameraKey = ck;
+      this.playerID = pid;
+    }
+
+    public Action TransitionIn(Match m) {
+      return doTransition(m);
+    }
+
+    public Action TransitionTo(string ck, Match m) {
+      cameraKey = ck;
+      return doTransition(m);
+    }
+
+    public Action TransitionTo(string ck, AccountID pid, Match m) {
+      cameraKey = ck;
+      playerID = pid;
+      return doTransition(m);
+    }
+
+    private Action doTransition(Match m) {
+      return new EffectPlayed() {
+        EffectMessage = new CameraTransitionEffect() {
+          CameraID = cameraKey,
+          PlayerID = playerID
+        }
+      }.Send(m, important: true, waitForResponse: false);
+    }
+
+    /// <summary>
+    /// Always targets the fixed key EnvDrag with no player, whatever key and player are stored.
+    /// </summary>
+    public Action TransitionOut(Match m) {
+      return new EffectPlayed() {
+        EffectMessage = new CameraTransitionEffect() {
+          CameraID = "EnvDrag"
+        }
+      }.Send(m, important: true, waitForResponse: false);
+    }
+  }
+}

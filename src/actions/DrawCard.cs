@@ -1,0 +1,29 @@
+using Soldedex.context;
+using Soldedex.entities;
+using soldedex.zones;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Soldedex.actions
+{
+    public class DrawCard : Action
+    {
+        Entity from;
+        Entity to;
+
+        public DrawCard(Entity f, Entity t, Match m) : base(m)
+        {
+            this.from = f;
+            this.to = t;
+        }
+
+        public override IEnumerable<Action> execute()
+        {
+            if (from.Children.Count > 0)
+            {
+                var e = from.ChildAt(0);
+                yield return ActionDecorators.Targeting(new Move(to, Match), e);
+            }
+        }
+    }
+}

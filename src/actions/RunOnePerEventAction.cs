@@ -1,0 +1,65 @@
+using Soldedex.context;
+using Soldedex.events;
+using Soldedex.gamelogic;
+using System.Collections.Generic;
+
+namespace Soldedex.actions
+{
+    public class RunOnePerEventAction : Action
+    {
+        List<Action> actions;
+
+        static int index = 0;
+        int i;
+
+        public RunOnePerEventAction(Match m, List<Action> actions) : base(m)
+        {
+            this.i = index++;
+            this.actions = actions;
+        }
+
+        Action runnableAction;
+
+        public override IEnumerable<Action> execute()
+        {
+            if (runnableAction != null)
+            {
+                yield return runnableAction;
+                if (runnableAction is IEventFiredCommand && !((IEventFiredCommand)runnableAction).IsRepeatable())
+                {
+                    this.actions.Remove(runnableAction);
+                }
+            }
+        }
+
+        public bool CanRunEvent(Context eventContext)
+        {
+            runnableAction = null;
+
+            if (this.actions.Count == 0) { return false; }
+
+            foreach (Action a in this.actions)
+            {
+                if (a is IEventFiredCommand)
+                {
+                    if (!((IEventFiredCommand)a).FiredBy(eventContext))
+                    {
+                        continue;
+                    }
+                    else
+                    {
+                        runnableAction = a;
+                        return true;
+                    }
+                }
+                else
+                {
+                    runnableAction = a;
+                    return true;
+                }
+            }
+
+            return false;
+        }
+    }
+}

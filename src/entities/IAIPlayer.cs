@@ -1,0 +1,11 @@
+using Soldedex.gamelogic;
+using Networking.selection.messages;
+using System.Collections;
+
+namespace Soldedex.entities
+{
+    public interface IAIPlayer
+    {
+        IEnumerator SelectFrom(SelectionMessage selection, Match match);
+    }
+}

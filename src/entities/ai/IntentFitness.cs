@@ -1,0 +1,20 @@
+/*
+ * Pairs an intent name with an integer fitness score, read from JSON keys "intent" and "fitness".
+ */
+using System;
+using JsonFx.Json;
+
+namespace Soldedex.entities.ai {
+	[Serializable]
+	public class IntentFitness {
+		[JsonName("intent")]
+		public string intent;
+		[JsonName("fitness")]
+		public int fitness;
+
+		public IntentFitness(string i, int f) {
+			intent = i;
+			fitness = f;
+		}
+	}
+}

@@ -1,0 +1,26 @@
+/*
+ * Holds a simple AI decision as a rank and a target entity ID, with -1 and a null target marking
+ * the default choice.
+ */
+using JsonFx.Json;
+using System.Linq.Ext;
+using Soldedex;
+using Soldedex.data;
+using Soldedex.utils.ids;
+
+namespace Soldedex.entities.ai {
+    public class SimpleAIChoice {
+        public int rank;
+		public EntityID target;
+        /// <summary>
+        /// The amt argument becomes the rank and orderID becomes the target.
+        /// </summary>
+        public SimpleAIChoice(EntityID orderID, int amt) {
+            rank = amt;
+			target = orderID;
+        }
+        public bool IsDefaultChoice() {
+            return rank == -1 && target == null;
+        }
+    }
+}
