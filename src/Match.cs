@@ -153,7 +153,7 @@ namespace Soldedex {
 		
         public Dictionary<AccountID, SelectionMessage> ActiveSimultaneousAccounts = new Dictionary<AccountID, SelectionMessage>();
 
-		private Action<AccountID, SOLNEREXEvent> messageDispatcher;
+		private Action<AccountID, DWDEvent> messageDispatcher;
 		
 		public readonly Dictionary<EntityID, Entity> Entities = new Dictionary<EntityID, Entity>();
 		public readonly EventReactor EventReactor = new EventReactor();
@@ -386,7 +386,7 @@ namespace Soldedex {
         /// Full game-state snapshots are left out of replay history because each player's saved
         /// state already holds them.
         /// </summary>
-        protected virtual bool validForDisplayAction(SOLNEREXEvent message) {
+        protected virtual bool validForDisplayAction(DWDEvent message) {
             if (message is SequenceMessage) {
                 var sm = (SequenceMessage)message;
                 if (sm.Msg is SerializedGameState) {
@@ -396,7 +396,7 @@ namespace Soldedex {
             return true;
         }
 
-        public void DispatchMessage(AccountID accountID, SOLNEREXEvent message) {
+        public void DispatchMessage(AccountID accountID, DWDEvent message) {
             try {
                 // Serializes history writes and dispatch so concurrent threads don't corrupt
                 // displayActions or reorder sends.
@@ -433,7 +433,7 @@ namespace Soldedex {
             }
         }
 
-        public void SetMessageDispatcher(Action<AccountID, SOLNEREXEvent> dispatcher) {
+        public void SetMessageDispatcher(Action<AccountID, DWDEvent> dispatcher) {
             messageDispatcher = dispatcher;
         }
 

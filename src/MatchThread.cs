@@ -8,10 +8,10 @@
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using static System.TupleExtensions;
 using Soldedex.actions;
 using Soldedex.entities;
 using Soldedex.messages;
-using Soldedex.utils.level.ai;
 
 namespace Soldedex
 {

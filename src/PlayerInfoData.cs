@@ -5,9 +5,7 @@
 using System.Collections.Generic;
 using Soldedex.json.events;
 using Soldedex.messages;
-using Soldedex.players;
 using Soldedex.utils.ids;
-using Soldedex.utils.level.ai;
 using JsonFx.Json;
 
 namespace Soldedex

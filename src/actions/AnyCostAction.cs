@@ -4,7 +4,6 @@
  */
 using System.Linq;
 using Soldedex.context;
-using Soldedex.utils;
 
 namespace Soldedex.actions {
   public class AnyCostAction : CompositeCostAction {

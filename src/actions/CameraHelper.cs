@@ -10,7 +10,6 @@ using Soldedex.context;
 using Soldedex.entities;
 using Soldedex.messages;
 using Soldedex.reactions;
-using Soldedex.utils;
 
 namespace Soldedex.actions {
   public class CameraHelper {

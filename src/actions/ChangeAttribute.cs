@@ -1,7 +1,6 @@
 using Soldedex.attributes;
 using Soldedex.context;
 using Soldedex.entities;
-using Soldedex.gamelogic;
 using Soldedex.messages;
 using System.Collections.Generic;
 

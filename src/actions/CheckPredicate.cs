@@ -1,7 +1,5 @@
 using Soldedex.context;
 using Soldedex.entities;
-using Soldedex.gamelogic;
-using Soldedex.utils;
 using System;
 using System.Collections.Generic;
 

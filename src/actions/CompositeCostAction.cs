@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Soldedex.context;
-using Soldedex.utils;
 using Soldedex.entities;
 
 namespace Soldedex.actions {

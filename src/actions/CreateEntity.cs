@@ -1,6 +1,5 @@
 using soldedex.archetypes;
 using Soldedex.context;
-using Soldedex.gamelogic;
 using System;
 using System.Collections.Generic;
 

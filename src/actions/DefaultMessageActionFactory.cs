@@ -8,7 +8,6 @@ using Soldedex.entities;
 using Soldedex.messages;
 using Soldedex.triggers;
 using JsonFx.Json;
-using JsonFx.Serialization;
 
 namespace Soldedex.actions {
   public class DefaultMessageActionFactory : IMessageActionFactory {

@@ -1,6 +1,5 @@
 using Soldedex.context;
 using Soldedex.entities;
-using soldedex.zones;
 using System.Collections.Generic;
 using System.Linq;
 

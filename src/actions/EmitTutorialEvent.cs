@@ -2,8 +2,6 @@ using Soldedex.context;
 using Soldedex.entities;
 using Soldedex.networking;
 using Soldedex.tutorialScripts;
-using Soldedex.utils;
-using Soldedex.utils.commands;
 using System.Collections.Generic;
 using System.Linq;
 using Utils;

@@ -1,5 +1,4 @@
 using Soldedex.context;
-using Soldedex.gamelogic;
 
 namespace Soldedex.actions
 {

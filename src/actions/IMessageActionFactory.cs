@@ -1,6 +1,5 @@
 using Soldedex.context;
 using Soldedex.entities;
-using Soldedex.gamelogic;
 using Soldedex.json.events;
 
 namespace Soldedex.actions

@@ -16,16 +16,11 @@ using JsonFx.Json;
 using Networking.selection.messages;
 using Utils;
 using Utils.commands;
-using Soldedex.utils.commands;
 using Soldedex.utils.ids;
 using Soldedex.json.events;
 using Soldedex.context;
 using Soldedex.entities.ai;
-using Soldedex.ui.uicontrollers;
-using Soldedex.ui.flow;
-using Soldedex.ai;
 using Soldedex.json;
-using Soldedex.utils.logging;
 
 namespace Soldedex.actions {
   /**

@@ -1,6 +1,5 @@
 using Soldedex.context;
 using Soldedex.events;
-using Soldedex.gamelogic;
 using System.Collections.Generic;
 
 namespace Soldedex.actions

@@ -2,7 +2,6 @@ using Soldedex.attributes;
 using Soldedex.context;
 using Soldedex.entities;
 using Soldedex.events;
-using Soldedex.gamelogic;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,6 +1,5 @@
 using Soldedex.entities;
 using Soldedex.messages;
-using Soldedex.utils;
 using Soldedex.utils.ids;
 using System.Linq;
 

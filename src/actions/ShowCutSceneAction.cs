@@ -1,5 +1,4 @@
 using Soldedex.context;
-using Soldedex.gamelogic;
 using Soldedex.messages;
 using Soldedex.utils.localization;
 using Networking.eventtriggers.clientactions;

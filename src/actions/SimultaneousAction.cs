@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Utils.commands;
 using Utils;
-using Soldedex.gamelogic;
 
 namespace Soldedex.actions
 {

@@ -12,12 +12,8 @@ using Soldedex.context;
 using Soldedex.entities;
 using Soldedex.messages;
 using Soldedex.triggers;
-using Soldedex.utils;
-using Soldedex.utils.uielements;
-using Soldedex.utils.effect;
 using Networking.selection.messages;
 using Soldedex.utils.localization;
-using Soldedex.utils.logging;
 using Soldedex.json.events;
 
 namespace Soldedex.actions {

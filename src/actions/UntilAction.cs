@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using Soldedex.context;
 using Soldedex.events;
-using Soldedex.utils;
 
 namespace Soldedex.actions {
   public class UntilAction : Action {

@@ -13,7 +13,6 @@ using Soldedex.utils.localization;
 using Soldedex.stackmodifiers;
 using Soldedex.reactions;
 using Soldedex.triggers;
-using Soldedex.aura;
 using Soldedex.entities;
 using Soldedex.utils.ids;
 

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using Networking.selection.messages.outgoing;
 using Soldedex.utils.ids;
 using Networking.selection.targetresponse;
-using System.Controllers;
 using System.Linq;
 using System.Text;
 

@@ -1,4 +1,3 @@
-using Soldedex.gamelogic;
 using Networking.selection.messages;
 using System.Collections;
 

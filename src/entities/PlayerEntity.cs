@@ -6,17 +6,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Ext;
 using soldedex.archetypes;
 using Soldedex.utils.ids;
 using Soldedex.attributes;
 using Soldedex.entities.ai;
-using Soldedex.extensions;
 using Soldedex.messages;
 using Networking.selection.targetresponse;
-using Soldedex.utils;
-using solnerex.core.match.messages.outgoing;
-using solnerex.core.utils.di;
 using Logging;
 using Networking.selection.messages;
 

@@ -19,8 +19,6 @@ namespace Soldedex.messageRouters {
 	using Soldedex.networking;
 	using Soldedex.utils.ids;
 	using Logging;
-	using Networking.server.specialevents;
-    using Networking.server.specialevents.eventsim;
     using Networking.selection.messages.outgoing;
 
     /// <summary>

@@ -6,12 +6,10 @@ namespace Soldedex.networking {
 	using System.Collections.Generic;
 	using Soldedex.actions;
 	using Soldedex.attributes;
-	using Soldedex.descriptors;
 	using Soldedex.entities;
 	using Soldedex.json;
 	using Soldedex.utils.ids;
 	using JsonFx.Json;
-	using Networking.eventtriggers;
 	using Networking.eventtriggers.clientactions;
 
 	public class TutorialEvent : ClientAction {

@@ -6,7 +6,6 @@
 using System;
 using System.Collections.Generic;
 using Soldedex.attributes;
-using Soldedex.tiles;
 using Soldedex.utils.ids;
 using Soldedex.utils.localization;
 using JsonFx.Json;

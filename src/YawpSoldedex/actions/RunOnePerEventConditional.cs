@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Soldedex.actions;
 using Soldedex.attributes;
-using Soldedex.conditions;
 using Soldedex.entities;
-using Soldedex.entities.triggers;
 using Soldedex.events;
-using Soldedex.math;
 using Soldedex.utils.ids;
 
 namespace YawpSoldedex.actions {

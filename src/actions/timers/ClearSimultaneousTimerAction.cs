@@ -1,6 +1,5 @@
 using Soldedex.context;
 using Soldedex.events;
-using Soldedex.gamelogic;
 using Soldedex.messages.timer;
 using Soldedex.utils.ids;
 using Networking.selection.messages;

@@ -1,7 +1,6 @@
 using Soldedex.context;
 using Soldedex.entities;
 using Soldedex.events;
-using Soldedex.gamelogic;
 using Soldedex.messages.timer;
 using Utils.commands;
 using Soldedex.utils.ids;

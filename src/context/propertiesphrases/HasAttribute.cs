@@ -5,7 +5,6 @@
  */
 using System;
 using Soldedex.attributes;
-using Soldedex.context.evaluators;
 
 namespace Soldedex.context.propertiesphrases {
     public class HasAttribute<T> : PropertiesPhrase {

@@ -2,7 +2,6 @@
  * Abstract yes-or-no test on a Context; TakeFrom.With adds its Evaluate as a filter.
  */
 using Soldedex.attributes;
-using Soldedex.Entities;
 using Soldedex.entities;
 using Soldedex.utils.ids;
 using JsonFx.Json;

@@ -2,7 +2,6 @@
  * Builds a TakeFrom picker over the given pile with a count of -1, adding no behaviour of its own.
  */
 using Soldedex.entities;
-using System.Controllers;
 using Networking.selection.targetresponse;
 
 namespace Soldedex.context.targetpickers

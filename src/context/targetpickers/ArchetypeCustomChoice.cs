@@ -10,9 +10,8 @@ using Soldedex.actions;
 using Soldedex.attributes;
 using Soldedex.entities;
 using Networking.selection.messages;
-using Soldedex.slices.values.dependence;
 using Soldedex.utils.ids;
-using dwd.core.match.messages.outgoing;
+using Action = Soldedex.actions.Action;
 
 namespace Soldedex.context.targetpickers {
     public class ArchetypeCustomChoice : TargetPicker<int> {

@@ -5,20 +5,14 @@
  */
 using System;
 using System.Collections.Generic;
-using Networking.selection;
 using Networking.selection.messages.outgoing;
 using Soldedex.actions;
 using Soldedex.utils.ids;
 using Networking.selection.messages;
-using Soldedex.Entities;
 using Soldedex.entities;
-using Soldedex.slices.counters;
-using Soldedex.slices.sequencing;
 using Soldedex.utils.localization;
-using dwd.core.match.messages.outgoing;
-using dwd.core.messages.outgoing;
 using JsonFx.Json;
-using static Soldedex.context.evaluators.FilterPile;
+using Action = Soldedex.actions.Action;
 
 namespace Soldedex.context.targetpickers {
     public class SelectedCustomChoice : TargetPicker<int> {

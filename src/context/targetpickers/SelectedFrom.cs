@@ -9,21 +9,16 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Networking.selection;
 using Networking.selection.messages.outgoing;
 using Soldedex.actions;
-using Soldedex.context.evaluators;
 using Soldedex.context.propertiesphrases;
-using Soldedex.Entities;
 using Soldedex.utils.ids;
 using Networking.selection.messages;
 using Soldedex.entities;
-using Soldedex.rules.slices.counters;
 using Networking.selection.targetresponse;
 using Networking.selection.targetinformation;
 using Pile = Soldedex.entities.Pile;
-using Soldedex.slices.sequencing;
-using Soldedex.utils;
+using Action = Soldedex.actions.Action;
 
 namespace Soldedex.context.targetpickers {
     public class SelectedFrom : TargetPicker<Entity> {

@@ -5,13 +5,11 @@
  * numeric choice and keeps the best-ranked response offered to it.
  */
 using System;
-using System.Ext;
 using Soldedex.networking;
 using Networking.selection.targetresponse;
 using Soldedex.utils.ids;
 using Networking.selection.messages;
 using Networking.selection.messages.outgoing;
-using solnerex.core.match.messages.outgoing;
 
 namespace Soldedex.entities.ai
 {

@@ -3,7 +3,6 @@
  * the default choice.
  */
 using JsonFx.Json;
-using System.Linq.Ext;
 using Soldedex;
 using Soldedex.data;
 using Soldedex.utils.ids;
