@@ -378,7 +378,7 @@ namespace Soldedex {
             thread.Clear();
             HandleResignGame();
             var winningResultsAction = GetGameResults();
-            thread.PushAction(winningResultsAction);
+            thread.PushAction(winningResultsAction.InheritContext(new Context(Playmat)));
             thread.Run();
         }
 
