@@ -5,7 +5,11 @@ using System.Linq;
 using System.Threading;
 using Example;
 using Networking.selection.messages;
+using Networking.selection.messages.outgoing;
+using Networking.selection.targetresponse;
 using Soldedex;
+using Soldedex.actions;
+using Soldedex.context;
 using Soldedex.entities;
 using Soldedex.json.events;
 using Soldedex.messages;
@@ -21,10 +25,10 @@ namespace Soldedex.Tests {
         public readonly PlayerEntity Human, Bot;
         public static readonly AccountID Alice = new AccountID("alice"), BotID = new AccountID("bot");
 
-        public Harness(int seed = 1, string turnTimer = "0", int cards = 3) {
+        public Harness(int seed = 1, string turnTimer = "0", bool botIsHuman = false, int cards = 3) {
             var init = new MatchInitData(new GameID("g")) { randomSeed = seed };
             init.AddPlayer(new PlayerMatchInitData { accountID = Alice, isHuman = true });
-            init.AddPlayer(new PlayerMatchInitData { accountID = BotID, isHuman = false });
+            init.AddPlayer(new PlayerMatchInitData { accountID = BotID, isHuman = botIsHuman });
             init.AddOption("turnTimer", turnTimer);
             Match.Configure(init);
             Match.Setup(cards);
@@ -35,6 +39,23 @@ namespace Soldedex.Tests {
 
         public Entity Hand(PlayerEntity p) => p.GetChild("hand");
         public Entity Deck(PlayerEntity p) => p.GetChild("deck");
+
+        /// <summary>
+        /// Moves the first n cards of p's deck into its hand.
+        /// </summary>
+        public List<Entity> Deal(PlayerEntity p, int n) {
+            var cards = Deck(p).Children.Take(n).ToList();
+            cards.ForEach(c => c.MoveTo(Hand(p)));
+            return cards;
+        }
+
+        /// <summary>
+        /// Answers a target selection as the client of account would.
+        /// </summary>
+        public void Answer(SelectionWithTargetsRequired request, AccountID account, params Entity[] picks) {
+            Match.Write(new SelectionWithTargets(request, request.TargetMap.Keys.First(),
+                new TargetResponse[] { new EntityListTargetResponse(picks.Select(e => e?.EntityID).ToArray()) }), account);
+        }
 
         public void Run(Action action) => Match.Run(MatchThread.MAIN_THREAD, action);
 
@@ -58,4 +79,46 @@ namespace Soldedex.Tests {
             }
         }
     }
+
+    /// <summary>
+    /// An ability whose cost and action log what they were run with.
+    /// </summary>
+    public class Ability : AbilityDefinition {
+        public readonly List<string> Log = new List<string>();
+
+        public Ability(Match m) : base(m, "ability") { }
+
+        public override IEnumerable<Action> Action(Match match, Context context) {
+            Log.Add("action " + context.GetTarget<Soldedex.context.targetpickers.TargetResponseQueue>().HasNext());
+            yield break;
+        }
+
+        public override CostAction Cost(Match match, Context context) {
+            return new CostedAction(new AnonymousAction(_ => Log.Add("cost"), match), new NoCostAction(match), match);
+        }
+
+        public override AbilityID GetAbilityID() => new AbilityID("ability");
+    }
+
+    /// <summary>
+    /// Asks for an ability with targets, as a game's picker would; the targets are the answer's
+    /// selection.
+    /// </summary>
+    public class AbilityPicker : TargetPicker<EntityIDTargetResponses> {
+        public AbilityPicker(Match m) : base(m) { }
+
+        public override IEnumerable<EntityIDTargetResponses> ParseResponse(object response) {
+            if (response is SelectionWithTargets answer) {
+                yield return answer.selection;
+            }
+        }
+
+        public override IEnumerable<Action> pickTargets() {
+            selectionCounter = Match.GetNextSelectionCounter();
+            yield return new SelectionWithTargetsRequired { Counter = selectionCounter.Value }.SendTo(context, Match);
+        }
+    }
+
+    [CollectionDefinition("console", DisableParallelization = true)]
+    public class ConsoleCollection { }
 }
