@@ -343,6 +343,10 @@ namespace Soldedex {
 			if (MessageRouter == null) {
 				MessageRouter = new MainMessageRouter(this);
 				MessageRouter.InstallSubrouter("ResignPBMGame", new ResignMatchRouter(this));
+				var timerRouter = new TimerMessageRouter(this);
+				foreach (var name in new[] { TimerMessageRouter.SET_TIMER_MSG_NAME, TimerMessageRouter.CLEAR_TIMER_MSG_NAME, TimerMessageRouter.SET_SIMULTANEOUS_TIMER_MSG_NAME, TimerMessageRouter.CLEAR_SIMULTANEOUS_TIMER_MSG_NAME }) {
+					MessageRouter.InstallSubrouter(name, timerRouter);
+				}
 			}
 			
 			// The context root is the first entity found with no parent; it is null when no
