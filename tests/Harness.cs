@@ -15,6 +15,7 @@ using Soldedex.json.events;
 using Soldedex.messages;
 using Soldedex.messages.sequence;
 using Soldedex.utils.ids;
+using Soldedex.utils.localization;
 using Xunit;
 using Action = Soldedex.actions.Action;
 
@@ -57,6 +58,22 @@ namespace Soldedex.Tests {
                 new TargetResponse[] { new EntityListTargetResponse(picks.Select(e => e?.EntityID).ToArray()) }), account);
         }
 
+        /// <summary>
+        /// Asks the players at once for a one-button custom choice, as a game would with
+        /// SimultaneousAction, then sets done; each answering account is added to answered.
+        /// </summary>
+        public void AskAtOnce(List<AccountID> answered, ManualResetEventSlim done, params PlayerEntity[] players) {
+            IEnumerator<Action> Ask(PlayerEntity p) {
+                var request = new CustomChoiceRequired { Buttons = new[] { new LocalizableText("ok") } };
+                yield return new MessageAction(request, Match, p, false);
+                while (Match.HasPendingResponse(request.Counter)) {
+                    yield return new WaitForParallelResponse(Match);
+                }
+                if (Match.GetSelectionResponse(request.Counter) != null) answered.Add(p.AccountID);
+            }
+            Run(new Action[] { new SimultaneousAction(players.Select(Ask).ToList(), Match), new AnonymousAction(_ => done.Set(), Match) }.AsAction(Match));
+        }
+
         public void Run(Action action) => Match.Run(MatchThread.MAIN_THREAD, action);
 
         /// <summary>
@@ -69,7 +86,7 @@ namespace Soldedex.Tests {
             }
         }
 
-        public T Last<T>() where T : SelectionMessage => Messages<T>().Last();
+        public T Last<T>(AccountID to = null) => Messages<T>(to).Last();
 
         public static void WaitFor(Func<bool> condition, int seconds = 10) {
             var end = DateTime.Now.AddSeconds(seconds);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Networking.selection.messages;
 using Networking.selection.messages.outgoing;
 using Networking.selection.targetinformation;
@@ -118,26 +119,17 @@ namespace Soldedex.Tests {
         public void PlayersAskedAtOnceAnswerInAnyOrder() {
             var h = new Harness(botIsHuman: true);
             var answered = new List<AccountID>();
-            IEnumerator<Action> Ask(PlayerEntity p) {
-                var request = new CustomChoiceRequired { Buttons = new[] { new LocalizableText("ok") } };
-                yield return new MessageAction(request, h.Match, p, false);
-                while (h.Match.HasPendingResponse(request.Counter)) {
-                    yield return new WaitForParallelResponse(h.Match);
-                }
-                if (h.Match.GetSelectionResponse(request.Counter) != null) answered.Add(p.AccountID);
-            }
-            var done = false;
-            h.Run(new Action[] { new SimultaneousAction(new List<IEnumerator<Action>> { Ask(h.Human), Ask(h.Bot) }, h.Match),
-                new AnonymousAction(_ => done = true, h.Match) }.AsAction(h.Match));
-            CustomChoiceRequired RequestTo(AccountID a) => h.Messages<CustomChoiceRequired>(a).Single();
+            var done = new ManualResetEventSlim();
+            h.AskAtOnce(answered, done, h.Human, h.Bot);
+            CustomChoiceRequired RequestTo(AccountID a) => h.Last<CustomChoiceRequired>(a);
             h.Match.ActiveSimultaneousAccounts[Harness.Alice] = RequestTo(Harness.Alice);
             h.Match.ActiveSimultaneousAccounts[Harness.BotID] = RequestTo(Harness.BotID);
 
             h.Match.Write(new GameCustomChoice(null, 0, RequestTo(Harness.BotID).Counter), Harness.BotID);
-            Assert.False(done);
+            Assert.False(done.IsSet);
             Assert.Equal(new[] { Harness.Alice }, h.Match.ActiveSimultaneousAccounts.Keys);
             h.Match.Write(new GameCustomChoice(null, 0, RequestTo(Harness.Alice).Counter), Harness.Alice);
-            Assert.True(done);
+            Assert.True(done.IsSet);
             Assert.Empty(h.Match.ActiveSimultaneousAccounts);
             Assert.Equal(new[] { Harness.BotID, Harness.Alice }, answered);
         }
