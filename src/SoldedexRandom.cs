@@ -6,8 +6,8 @@ namespace Soldedex {
     public class SoldedexRandom : Random {
 
         /// <summary>
-        /// Values pushed here are stored only; the Next overrides shown still return the base
-        /// random values.
+        /// Values pushed here are what Next() and Next(int) return, newest first, until none is
+        /// left; then they return base random values.
         /// </summary>
         protected Stack<int> NotSoRandomValues = new Stack<int>();
 
@@ -23,11 +23,11 @@ namespace Soldedex {
         }
 
         public override int Next() {
-            return base.Next();
+            return NotSoRandomValues.Count > 0 ? NotSoRandomValues.Pop() : base.Next();
         }
 
         public override int Next(int max) {
-            return base.Next(max);
+            return NotSoRandomValues.Count > 0 ? NotSoRandomValues.Pop() : base.Next(max);
         }
     
         public void Push(int val) {
