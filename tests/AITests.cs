@@ -47,6 +47,22 @@ namespace Soldedex.Tests {
         }
 
         [Fact]
+        public void ValuesPushedIntoTheMatchRandomAreDrawnNewestFirst() {
+            var h = new Harness();
+            var ran = new List<string>();
+            var done = new ManualResetEventSlim();
+            h.Match.Random.Push(1);
+            h.Match.Random.Push(2);
+            h.Run(new Action[] {
+                new SelectedCustomChoice(h.Match, Buttons).WithTargetContext(h.Bot).PickingFor(Choices(h, ran)),
+                new SelectedCustomChoice(h.Match, Buttons).WithTargetContext(h.Bot).PickingFor(Choices(h, ran)),
+                new AnonymousAction(_ => done.Set(), h.Match) }.AsAction(h.Match));
+            Assert.True(done.Wait(10000));
+            Assert.Equal(new[] { "choice 2", "choice 1" }, ran);
+            Assert.InRange(h.Match.Random.Next(3), 0, 2);
+        }
+
+        [Fact]
         public void RankedChoicesAnswerAWaitingSelection() {
             var h = new Harness();
             var ability = new Ability(h.Match);
