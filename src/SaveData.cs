@@ -1,6 +1,6 @@
 /*
- * What a match saves through the game's callbacks: the current and starting states, whose turn it
- * is, and for each human participant the last state they saw and the messages sent since.
+ * What a match saves through the game's callbacks: the current state, whose turn it is, and for
+ * each human participant the last state they saw and the messages sent to them since.
  * PlayerMatchInitData names one player of a new match.
  */
 using System;

@@ -27,7 +27,7 @@ namespace Soldedex.Tests {
         }
 
         [Fact]
-        public void MessagesArePostedFormEncodedAndServerFailuresAreLogged() {
+        public async Task MessagesArePostedFormEncodedAndServerFailuresAreLogged() {
             var port = FreePort();
             var server = new HttpListener();
             server.Prefixes.Add($"http://127.0.0.1:{port}/");
@@ -43,7 +43,7 @@ namespace Soldedex.Tests {
             var message = new Message();
             h.Match.AddDeviceIDForAnalyticsIfOfflineMatch(message.data);
             new ServerAnalyticsManager($"http://127.0.0.1:{port}", "cards").logAnalyticsMessage(message);
-            Assert.Equal(("POST", "application/x-www-form-urlencoded", "/cards", "event=match%20end&device_id=device-1"), received.Result);
+            Assert.Equal(("POST", "application/x-www-form-urlencoded", "/cards", "event=match%20end&device_id=device-1"), await received);
             server.Stop();
 
             var online = new Message();
