@@ -42,6 +42,7 @@ var picks = players.Select(p => new SelectedFrom(p.GetChild("hand"), match).With
     .Append<Action>(new AnonymousAction(_ => done.Set(), match));
 match.Run(MatchThread.MAIN_THREAD, picks.AsAction(match));
 
+Console.WriteLine($"alice's hand: {string.Join(", ", players[0].GetChild("hand").Children.Select(c => c.EntityName))}; she plays index {index}");
 // The client answers the selection it was sent.
 var request = (SelectionWithTargetsRequired)match.LastSelectionMessage;
 var offer = request.TargetMap.First();
