@@ -23,6 +23,11 @@ namespace Soldedex {
         [JsonName("scenarioID")] public string scenarioID;
         [JsonName("matchType")] public string matchType;
 
+        /// <summary>
+        /// For the JSON reader: a saved match read back takes every field from the text.
+        /// </summary>
+        public SaveData() { }
+
         public SaveData(GameID gameID, SerializedGameState currentState, AccountID activePlayer, List<AccountID> participants,
             int turnNumber, long createdAt, long lastPlayed, List<PlayerInfoSaveData> players, string scenarioID, string matchType) {
             this.gameID = gameID;

@@ -7,6 +7,7 @@ using Soldedex.actions;
 using Soldedex.context.targetpickers;
 using Soldedex.entities;
 using Soldedex.json;
+using Soldedex.json.events;
 using Soldedex.messages;
 using Soldedex.messages.sequence;
 using Soldedex.utils.ids;
@@ -74,20 +75,40 @@ namespace Soldedex.Tests {
         }
 
         [Fact]
-        public void ASavedStateRebuildsTheSameTreeInANewMatch() {
+        public void ASavedMatchReadBackFromJSONResumesInANewMatch() {
             var h = new Harness();
             h.Deal(h.Human, 2)[1].MoveTo(h.Match.Playmat);
             h.Run(new SerializeGameState(h.Match.Playmat, new[] { Harness.Alice, Harness.BotID }, h.Match));
-            var json = JSON.ToJSON(h.Messages<SerializedGameState>().Single());
+            var state = h.Messages<SerializedGameState>().Single();
+            h.Match.SaveInitialState(Harness.Alice, state, new List<PlayerInfoSaveData> {
+                new PlayerInfoSaveData { AccountID = Harness.Alice, IsHuman = true }, new PlayerInfoSaveData { AccountID = Harness.BotID } });
+            h.Run(new StartSequence().Send(h.Match, false, false));
+            h.Match.SavePlayerTurn(Harness.Alice, Harness.BotID, state, 2, clearDisplayActions: false);
+            var saved = new MatchInitData(h.Match.matchInitData) { gameID = h.Match.GameID, gameState = state, saveData = h.Match.SaveData };
+            var json = JSON.ToJSON(saved);
 
+            var init = (MatchInitData)JSON.Deserialize(json, typeof(MatchInitData));
             var resumed = new CardMatch();
-            resumed.Configure(h.Match.matchInitData);
-            resumed.Resume((SerializedGameState)JSON.Deserialize(json, null));
+            resumed.Configure(init);
+            resumed.Resume(init.gameState);
+            resumed.SetSaveData(init.saveData);
             string Tree(Entity root) => string.Join("\n", root.Descendents.Select(e => $"{e.GetType().Name} {e.EntityID} {e.EntityName} " +
                 $"{e.OwningPlayer?.AccountID} {e.Parent?.EntityID} {JSON.ToJSON(e.SerializeAttributes())}"));
             Assert.Equal(Tree(h.Match.Playmat), Tree(resumed.Playmat));
             Assert.Equal(h.Match.Entities.Keys.OrderBy(k => k.Value), resumed.Entities.Keys.OrderBy(k => k.Value));
             Assert.True(resumed.GetPlayerEntity(Harness.BotID).IsAI);
+            Assert.Equal((2, Harness.BotID), (resumed.SaveData.turnNumber, resumed.SaveData.activePlayer));
+            Assert.Equal(JSON.ToJSON(h.Match.SaveData), JSON.ToJSON(resumed.SaveData));
+            var alice = resumed.SaveData.playerStates[Harness.Alice];
+            Assert.Equal(new[] { "StartSequence" }, alice.displayActions.Select(m => ((SequenceMessage)m).Msg.GetType().Name));
+
+            var sent = new List<DWDEvent>();
+            resumed.SetMessageDispatcher((account, message) => sent.Add(message));
+            resumed.Run(MatchThread.MAIN_THREAD, new DrawCard(resumed.GetPlayerEntity(Harness.Alice).GetChild("deck"),
+                resumed.GetPlayerEntity(Harness.Alice).GetChild("hand"), resumed));
+            Assert.Equal(2, resumed.GetPlayerEntity(Harness.Alice).GetChild("hand").Children.Count);
+            Assert.Equal(sent.Prepend(alice.displayActions[0]), alice.displayActions);
+            Assert.IsType<EntityMoved>(((SequenceMessage)alice.displayActions.Last()).Msg);
         }
     }
 }
