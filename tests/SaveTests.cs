@@ -104,9 +104,9 @@ namespace Soldedex.Tests {
 
             var sent = new List<DWDEvent>();
             resumed.SetMessageDispatcher((account, message) => sent.Add(message));
-            resumed.Run(MatchThread.MAIN_THREAD, new DrawCard(resumed.GetPlayerEntity(Harness.Alice).GetChild("deck"),
-                resumed.GetPlayerEntity(Harness.Alice).GetChild("hand"), resumed));
-            Assert.Equal(2, resumed.GetPlayerEntity(Harness.Alice).GetChild("hand").Children.Count);
+            var player = resumed.GetPlayerEntity(Harness.Alice);
+            resumed.Run(MatchThread.MAIN_THREAD, new DrawCard(player.GetChild("deck"), player.GetChild("hand"), resumed));
+            Assert.Equal(2, player.GetChild("hand").Children.Count);
             Assert.Equal(sent.Prepend(alice.displayActions[0]), alice.displayActions);
             Assert.IsType<EntityMoved>(((SequenceMessage)alice.displayActions.Last()).Msg);
         }
