@@ -93,6 +93,13 @@ namespace Soldedex.Tests {
             Fire("Tick", h.Human);
             Fire("Tick", h.Human);
             Assert.Equal(new[] { "once", "human", "human" }, log);
+
+            log.Clear();
+            var twice = new RunOnePerEventConditional(h.Match, new Action[] { new Fired(h.Match, log, "each", false, c => true) }, "Tock");
+            h.Run(twice);
+            h.Run(twice);
+            Fire("Tock", h.Human);
+            Assert.Equal(new[] { "each", "each" }, log);
         }
 
         [Fact]

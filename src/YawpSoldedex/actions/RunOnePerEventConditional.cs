@@ -22,11 +22,11 @@ namespace YawpSoldedex.actions {
         public override IEnumerable<Action> execute() {
             // A new sub-action is built on every execute, so its per-event state starts fresh each
             // run.
-            subAction = new RunOnePerEventAction(Match, actions.ToList());
+            var scheduled = subAction = new RunOnePerEventAction(Match, actions.ToList());
 
-            // The event filter asks the same subAction instance that is being scheduled, so the
-            // filter and the actions it guards share one state.
-            yield return subAction.When(new Event(eventID).Where(context => subAction.CanRunEvent(context)));
+            // The event filter asks the same instance that is being scheduled, not the field that a
+            // later execute replaces, so the filter and the actions it guards share one state.
+            yield return scheduled.When(new Event(eventID).Where(context => scheduled.CanRunEvent(context)));
         }
     }
 }
