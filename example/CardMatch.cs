@@ -58,9 +58,7 @@ namespace Example {
                 AddPlayer(player);
                 return player;
             }
-            var entity = se.Attributes.GetAttribute(TCAttributes.Points.Key) != null ? new Entity(se, m, parent) : new Pile(se, m, parent);
-            entity.OwningPlayer = se.OwningPlayerID == null ? null : GetPlayerEntity(se.OwningPlayerID);
-            return entity;
+            return se.Attributes.GetAttribute(TCAttributes.Points.Key) != null ? new Entity(se, m, parent) : new Pile(se, m, parent);
         }
 
         public override Action GetGameResults() {

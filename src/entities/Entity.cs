@@ -54,6 +54,7 @@ namespace Soldedex.entities {
 			EntityID = se.EntityID;
 			Name = se.EntityName;
 			this.Match = match;
+			OwningPlayer = se.OwningPlayerID == null ? null : match.GetPlayerEntity(se.OwningPlayerID);
 			// Registered before the children are built, so building a child can find this entity
 			// by id. An explicit parent wins over a lookup by ParentID, and with neither, Parent
 			// stays null.
