@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Networking.selection.messages;
+using Networking.selection.targetinformation;
 using Soldedex.actions;
 using Soldedex.attributes;
 using Soldedex.context.targetpickers;
 using Soldedex.entities;
 using Soldedex.json.events;
 using Soldedex.selectionfilters;
+using Soldedex.utils.ids;
 using Soldedex.utils.localization;
 using Xunit;
 
@@ -55,6 +57,9 @@ namespace Soldedex.Tests {
             Assert.Equal(new (int, object)[] { (CoreAttributes.ForceSelectionStepOne.Key, h.Human.EntityID), (CoreAttributes.ForceSelectionStepTwo.Key, cards[1].EntityID),
                 (CoreAttributes.FilterSelectionStepTwo.Key, cards[2].EntityID), (CoreAttributes.FilterDone.Key, true), (CoreAttributes.ForceDone.Key, true) },
                 For(hints.GetValidSelectionfilter(targets), targets));
+            var emptyFirst = new SelectionWithTargetsRequired { TargetMap = new Dictionary<EntityID, TargetInformation[]> {
+                [h.Bot.EntityID] = new TargetInformation[0], [h.Human.EntityID] = targets.TargetMap[h.Human.EntityID] } };
+            Assert.Contains((CoreAttributes.ForceSelectionStepTwo.Key, (object)cards[1].EntityID), For(hints.GetValidSelectionfilter(emptyFirst), emptyFirst));
             Assert.Equal(new (int, object)[] { (CoreAttributes.FilterIntChoice.Key, 1) }, For(hints.GetValidSelectionfilter(custom), custom));
             Assert.Empty(hints.GetValidAISelectionfilter(targets));
             Assert.Equal(new (int, object)[] { (CoreAttributes.ForceIntChoice.Key, 2), (CoreAttributes.FilterIntChoice.Key, 0) },

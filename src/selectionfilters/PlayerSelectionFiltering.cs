@@ -89,7 +89,7 @@ namespace Soldedex.selectionfilters {
 		/// Two-level search. For each source entity that passes selectionOne, only the first
 		/// TargetInformation of its entry is read, as an EntityListTargetInformation, and its
 		/// ValidTargets are scanned for one that passes selectionTwo. A source with no passing
-		/// target moves the search on to the next source. The first hit returns
+		/// target, or with a null or empty entry, moves the search on to the next source. The first hit returns
 		/// ForceSelectionStepTwo with the target id, not the source id.
 		/// </summary>
 		protected IEnumerable<IAttribute> ForceSelectionStepTwo(NetworkMessageEvent evt, System.Func<Entity, bool> selectionOne, System.Func<Entity, bool> selectionTwo) {
@@ -97,7 +97,7 @@ namespace Soldedex.selectionfilters {
 				foreach (var target in evttwosteps.TargetMap) {
 					var entity = match.Entities[target.Key];
 
-					if (selectionOne(entity)) {
+					if (selectionOne(entity) && target.Value != null && target.Value.Any()) {
 						var info = (EntityListTargetInformation)target.Value.First();
 						foreach (var id in info.ValidTargets) {
 							var selectedEntity = match.Entities[id];
@@ -117,8 +117,8 @@ namespace Soldedex.selectionfilters {
 				foreach (var target in evttwosteps.TargetMap) {
 					var entity = match.Entities[target.Key];
 
-					// Unlike the Force version, this one skips sources whose target list is null
-					// or empty before First is called.
+					// As in the Force version, sources whose target list is null or empty are
+					// skipped before First is called.
 					if (selectionOne(entity) && target.Value != null && target.Value.Any()) {
 						var info = (EntityListTargetInformation)target.Value.First();
 						foreach (var id in info.ValidTargets) {
