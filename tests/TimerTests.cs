@@ -42,6 +42,7 @@ namespace Soldedex.Tests {
             AskHuman(h);
             Harness.WaitFor(() => h.Match.Playmat.Children.Count == 3);
             Assert.Equal(1, h.Human.ConsecutiveAITimeouts);
+            h.Match.Write(new ClearTimer { TimerID = h.Last<DisplayTimer>().TimerID }, Harness.Alice);
 
             h.Human.ConsecutiveAITimeouts = 3;
             AskHuman(h);
@@ -77,6 +78,8 @@ namespace Soldedex.Tests {
             Assert.True(second.Wait(10000));
             Harness.WaitFor(() => h.Messages<HideTimer>().Count == 4);
             Assert.Equal(1, h.Bot.ConsecutiveAITimeouts);
+            h.Match.Write(new ClearSimultaneousTimer { TimerID = h.Last<DisplayTimer>().TimerID, AccountID = Harness.BotID }, Harness.BotID);
+            Assert.Equal(4, h.Messages<HideTimer>().Count);
             Assert.Equal(new[] { Harness.BotID, Harness.Alice, Harness.Alice, Harness.BotID }, answered);
         }
     }

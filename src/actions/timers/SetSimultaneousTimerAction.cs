@@ -89,13 +89,18 @@ namespace Soldedex.actions.timers
                     CommandUtil.Execute(ClearTimers());
                 }
             }
-            catch
+            catch (OperationCanceledException)
             {
-                // swallow it
+                // a cleared timer: swallow it
+            }
+            catch (Exception e)
+            {
+                Logging.Debug.LogException(e);
             }
             finally
             {
                 cancellationTokenSource.Dispose();
+                cancellationTokenSource = null;
             }
         }
     }

@@ -61,13 +61,18 @@ namespace Soldedex.actions.timers
                     CommandUtil.Execute(player.SelectFrom(Message, Match));
                 }
             }
-            catch
+            catch (OperationCanceledException)
             {
-                //ignore exception and swallow it
+                //a cleared timer: ignore exception and swallow it
+            }
+            catch (Exception e)
+            {
+                Logging.Debug.LogException(e);
             }
             finally
             {
                 this.cancellationTokenSource.Dispose();
+                this.cancellationTokenSource = null;
             }
         }
     }
