@@ -32,7 +32,7 @@ namespace Soldedex.actions {
     }
 
     public override string ToString() {
-      return $"[ParallelResponseAction] PlayerEntity {PlayerEntity.AccountID}, Counter {Counter}";
+      return $"[ParallelResponseAction] PlayerEntity {PlayerEntity?.AccountID}, Counter {Counter}";
     }
   }
 }
