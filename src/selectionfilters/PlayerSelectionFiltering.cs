@@ -89,8 +89,8 @@ namespace Soldedex.selectionfilters {
 		/// Two-level search. For each source entity that passes selectionOne, only the first
 		/// TargetInformation of its entry is read, as an EntityListTargetInformation, and its
 		/// ValidTargets are scanned for one that passes selectionTwo. A source with no passing
-		/// target, or with a null or empty entry, moves the search on to the next source. The first hit returns
-		/// ForceSelectionStepTwo with the target id, not the source id.
+		/// target, or with a null or empty entry, moves the search on to the next source. The first
+		/// hit returns ForceSelectionStepTwo with the target id, not the source id.
 		/// </summary>
 		protected IEnumerable<IAttribute> ForceSelectionStepTwo(NetworkMessageEvent evt, System.Func<Entity, bool> selectionOne, System.Func<Entity, bool> selectionTwo) {
 			if (evt is SelectionWithTargetsRequired evttwosteps) {
