@@ -364,9 +364,9 @@ namespace Soldedex {
 			string msgName = null;
 			// Dictionary messages are routed by their "name" value, which is null when the key is
 			// absent; typed messages go by class name.
-			if (message is System.Collections.Generic.IDictionary<string,object>) {
+			if (message is IDictionary<string,object> dictionary) {
 				object outv;
-				if (((System.Collections.Generic.IDictionary<string,object>)message).TryGetValue("name", out outv)) {
+				if (dictionary.TryGetValue("name", out outv)) {
 					msgName = outv.ToString();
 				}
 			} else {
@@ -391,8 +391,7 @@ namespace Soldedex {
         /// state already holds them.
         /// </summary>
         protected virtual bool validForDisplayAction(DWDEvent message) {
-            if (message is SequenceMessage) {
-                var sm = (SequenceMessage)message;
+            if (message is SequenceMessage sm) {
                 if (sm.Msg is SerializedGameState) {
                     return false;
                 }
@@ -428,8 +427,8 @@ namespace Soldedex {
 						messageDispatcher(accountID, message);
 					}
 					// The latest selection is kept so it can be resent when needed.
-					if (message is SequenceMessage && ((SequenceMessage)message).Msg is SelectionMessage) {
-                        LastSelectionMessage = (((SequenceMessage)message).Msg) as SelectionMessage;
+					if (message is SequenceMessage sequence && sequence.Msg is SelectionMessage selection) {
+                        LastSelectionMessage = selection;
 					}
 				}
             } catch (Exception e) {

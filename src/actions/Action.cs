@@ -51,7 +51,7 @@ namespace Soldedex.actions {
     }
 
     IEnumerator IEnumerable.GetEnumerator() {
-      return ((IEnumerable) execute()).GetEnumerator();
+      return execute().GetEnumerator();
     }
 
     public Action WithContext(Action action) {

@@ -20,7 +20,7 @@ namespace Soldedex.actions
 
         public override IEnumerable<Action> execute()
         {
-            var e = ArchetypesSingleton.getArchetypes().CreateEntity(archetype, Match, (Soldedex.entities.PlayerEntity)null, parent);
+            var e = ArchetypesSingleton.getArchetypes().CreateEntity(archetype, Match, null, parent);
             if (postCreate != null)
                 postCreate(e);
 

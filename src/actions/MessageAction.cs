@@ -86,7 +86,7 @@ namespace Soldedex.actions {
 
         // Messages that are not game messages go out unchanged. Game messages are wrapped in a
         // SequenceMessage whose first argument is null.
-        DWDEvent msg = gameMessage == null ? (DWDEvent)message : new Soldedex.messages.sequence.SequenceMessage(null, gameMessage);
+        DWDEvent msg = gameMessage == null ? message : new Soldedex.messages.sequence.SequenceMessage(null, gameMessage);
         Match.DispatchMessage(account, msg);
       }
       else if (selectionMessage != null) {
@@ -94,9 +94,9 @@ namespace Soldedex.actions {
           selectionMessage.Counter = Match.GetNextSelectionCounter();
         }
 
-        yield return Match.GetPreAIDecisionAction(message as SelectionMessage);
+        yield return Match.GetPreAIDecisionAction(selectionMessage);
 
-        yield return player.GetPlayerPreAIDecisionAction(message as SelectionMessage);
+        yield return player.GetPlayerPreAIDecisionAction(selectionMessage);
 
         // Execute immediately because we already have a snapshot of the board
         CommandUtil.Execute(player.SelectFrom(Sanitize(message) as SelectionMessage, Match));

@@ -24,7 +24,7 @@ namespace Soldedex.actions
             if (runnableAction != null)
             {
                 yield return runnableAction;
-                if (runnableAction is IEventFiredCommand && !((IEventFiredCommand)runnableAction).IsRepeatable())
+                if (runnableAction is IEventFiredCommand command && !command.IsRepeatable())
                 {
                     this.actions.Remove(runnableAction);
                 }
@@ -39,9 +39,9 @@ namespace Soldedex.actions
 
             foreach (Action a in this.actions)
             {
-                if (a is IEventFiredCommand)
+                if (a is IEventFiredCommand command)
                 {
-                    if (!((IEventFiredCommand)a).FiredBy(eventContext))
+                    if (!command.FiredBy(eventContext))
                     {
                         continue;
                     }

@@ -26,7 +26,7 @@ namespace Soldedex.analytics {
     /// </summary>
     public void logAnalyticsMessage(IAnalyticsMessage msg) {
       try {
-        var httpWebRequest = ((HttpWebRequest)WebRequest.Create(msg.url(this)));
+        var httpWebRequest = WebRequest.Create(msg.url(this));
         httpWebRequest.Method = "POST";
         httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 
@@ -35,7 +35,7 @@ namespace Soldedex.analytics {
         using (var stream = httpWebRequest.GetRequestStream()) {
           stream.Write(data, 0, data.Length);
         }
-        var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+        var httpResponse = httpWebRequest.GetResponse();
         using (var streamReader = new StreamReader(httpResponse.GetResponseStream())) {
           streamReader.ReadToEnd();
         }

@@ -77,9 +77,9 @@ namespace Soldedex.context
             {
                 throw new Exception($"Target is null in GetTarget {typeof(T).Name}");
             }
-            if (!(target is T))
+            if (!(target is T typed))
                 throw new Exception($"Trying to get {target.GetType().Name} out of a context as {typeof(T).Name}");
-            return (T)target;
+            return typed;
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace Soldedex.context
         /// entity in its list also exists in the match.
         /// </summary>
         public Entity GetTargetEntity(Match m) {
-            if (target is Entity) {
-                return (Entity)target;
+            if (target is Entity entity) {
+                return entity;
             }  else {
                 EntityIDTargetResponses response = GetTarget<EntityIDTargetResponses>();
                 Entity e;
