@@ -1,6 +1,7 @@
 using Soldedex.entities;
 using Soldedex.messages;
 using Soldedex.utils.ids;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Soldedex.actions
@@ -10,7 +11,7 @@ namespace Soldedex.actions
         private Entity playmat;
         private AccountID[] playerAccounts;
 
-        public SerializeGameState(Entity playmat, System.Collections.Generic.IEnumerable<AccountID> playerAccounts, Match m) : base(m)
+        public SerializeGameState(Entity playmat, IEnumerable<AccountID> playerAccounts, Match m) : base(m)
         {
             this.playmat = playmat;
             this.playerAccounts = playerAccounts.ToArray();
@@ -22,12 +23,12 @@ namespace Soldedex.actions
             {
                 Entities = playmat.Serialize(),
                 PlayerAccounts = playerAccounts,
-                GameOptions = new System.Collections.Generic.Dictionary<string, string>(),
+                GameOptions = new Dictionary<string, string>(),
                 GameID = Match.GameID
             };
         }
 
-        public override System.Collections.Generic.IEnumerable<Action> execute()
+        public override IEnumerable<Action> execute()
         {
             yield return ActionDecorators.Send(GetState(), Match);
         }

@@ -17,14 +17,12 @@ namespace Soldedex.actions
 
         public override IEnumerable<Action> execute()
         {
-            ShowCutScene showPopup = new ShowCutScene(CutSceneKey);
-            yield return ActionDecorators.Send(showPopup, Match);
+            yield return ActionDecorators.Send(new ShowCutScene(CutSceneKey), Match);
         }
 
         protected override IEnumerable<Action> undo(Context context)
         {
-            ShowCutScene showPopup = new ShowCutScene(null);
-            yield return ActionDecorators.Send(showPopup, Match);
+            yield return ActionDecorators.Send(new ShowCutScene(null), Match);
         }
     }
 }

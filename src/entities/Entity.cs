@@ -173,8 +173,7 @@ namespace Soldedex.entities {
 		public Soldedex.actions.Action Shuffle() {
 			// The shuffle seed is drawn from the match's SelectionRandom, so the new order follows
 			// that generator. A Shuffled message for this entity is then sent.
-			int i = Match.SelectionRandom.Next();
-			this.children.Shuffle(seed: i);
+			this.children.Shuffle(seed: Match.SelectionRandom.Next());
 			return new Shuffled() { 
 				EntityID = EntityID 
 			}.Send(Match, true, false);

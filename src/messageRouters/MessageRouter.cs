@@ -115,11 +115,10 @@ namespace Soldedex.messageRouters {
 				}
 				case CLEAR_TIMER_MSG_NAME: {
 					var msg = response as ClearTimer;
-					var timerID = msg.TimerID;
 					// The account comes from the last SetTimer, or is null if no timer has been
 					// set yet.
 					var accountId = currentTimer?.AccountID;
-					var ctimerAction = new ClearTimerAction(timerID, accountId, currentTimer, match);
+					var ctimerAction = new ClearTimerAction(msg.TimerID, accountId, currentTimer, match);
 					timerThread.PushAction(ctimerAction.InheritContext(new Context(match.Playmat)));
 					timerThread.Run();
 					return true;

@@ -33,13 +33,13 @@ namespace Soldedex.tutorialScripts
         /// <summary>
         /// The base script has no steps, so GetAction gives a ChainedAction over an empty list.
         /// </summary>
-        public virtual System.Collections.Generic.List<Soldedex.actions.Action> innerActions()
+        public virtual List<Soldedex.actions.Action> innerActions()
         {
-            return new System.Collections.Generic.List<Soldedex.actions.Action>();
+            return new List<Soldedex.actions.Action>();
         }
         public Soldedex.actions.Action GetAction()
         {
-            return new Soldedex.actions.ChainedAction(match, innerActions());
+            return new ChainedAction(match, innerActions());
         }
 
         /// <summary>
@@ -48,19 +48,17 @@ namespace Soldedex.tutorialScripts
         /// </summary>
         protected Soldedex.actions.Action When(string str, TutorialAction action)
         {
-            var ea = new Soldedex.actions.EmitTutorialEvent(match, action, null);
-            var wa = new Soldedex.actions.WhenAction(new Event(str), ea, match);
-            return wa;
+            var ea = new EmitTutorialEvent(match, action, null);
+            return new WhenAction(new Event(str), ea, match);
         }
 
         protected Soldedex.actions.Action When(string str, params TutorialAction[] actions)
         {
             // Select is lazy: the EmitTutorialEvent objects are created only when the sequence is
             // enumerated, and anew on each enumeration.
-            var eas = actions.Select((a) => new Soldedex.actions.EmitTutorialEvent(match, a, null));
-            var ea = new Soldedex.actions.ChainedAction(match, eas);
-            var wa = new Soldedex.actions.WhenAction(new Event(str), ea, match);
-            return wa;
+            var eas = actions.Select((a) => new EmitTutorialEvent(match, a, null));
+            var ea = new ChainedAction(match, eas);
+            return new WhenAction(new Event(str), ea, match);
         }
 
         /// <summary>
@@ -68,24 +66,21 @@ namespace Soldedex.tutorialScripts
         /// </summary>
         protected Soldedex.actions.Action When(string str, params Soldedex.actions.Action[] actions)
         {
-            var ea = new Soldedex.actions.ChainedAction(match, actions);
-            var wa = new Soldedex.actions.WhenAction(new Soldedex.events.Event(str), ea, match);
-            return wa;
+            var ea = new ChainedAction(match, actions);
+            return new WhenAction(new Event(str), ea, match);
         }
 
         protected Soldedex.actions.Action WhenOnce(string str, TutorialAction action)
         {
-            var ea = new Soldedex.actions.EmitTutorialEvent(match, action, null);
-            var ea2 = ActionDecorators.WhenOnce(ea, new Event(str));
-            return ea2;
+            var ea = new EmitTutorialEvent(match, action, null);
+            return ActionDecorators.WhenOnce(ea, new Event(str));
         }
 
         protected Soldedex.actions.Action WhenOnce(string str, params TutorialAction[] actions)
         {
-            System.Collections.Generic.IEnumerable<EmitTutorialEvent> eas = actions.Select((a) => new EmitTutorialEvent(match, a, null));
+            IEnumerable<EmitTutorialEvent> eas = actions.Select((a) => new EmitTutorialEvent(match, a, null));
             ChainedAction ea = new ChainedAction(match, eas);
-            var ea2 = ActionDecorators.WhenOnce(ea, new Event(str));
-            return ea2;
+            return ActionDecorators.WhenOnce(ea, new Event(str));
         }
 
         /// <summary>
@@ -93,23 +88,20 @@ namespace Soldedex.tutorialScripts
         /// </summary>
         protected Soldedex.actions.Action WhenOnce(Event evt, params TutorialAction[] actions)
         {
-            System.Collections.Generic.IEnumerable<EmitTutorialEvent> eas = actions.Select((a) => new EmitTutorialEvent(match, a, null));
+            IEnumerable<EmitTutorialEvent> eas = actions.Select((a) => new EmitTutorialEvent(match, a, null));
             ChainedAction ea = new ChainedAction(match, eas);
-            var ea2 = ActionDecorators.WhenOnce(ea, evt);
-            return ea2;
+            return ActionDecorators.WhenOnce(ea, evt);
         }
 
         protected Soldedex.actions.Action WhenOnceAction(string str, params Soldedex.actions.Action[] actions)
         {
             ChainedAction ea = new ChainedAction(match, actions);
-            var ea2 = ActionDecorators.WhenOnce(ea, new Event(str));
-            return ea2;
+            return ActionDecorators.WhenOnce(ea, new Event(str));
         }
         protected Soldedex.actions.Action WhenOnceAction(Event evt, params Soldedex.actions.Action[] actions)
         {
             ChainedAction ea = new ChainedAction(match, actions);
-            var ea2 = ActionDecorators.WhenOnce(ea, evt);
-            return ea2;
+            return ActionDecorators.WhenOnce(ea, evt);
         }
     }
 }

@@ -63,8 +63,7 @@ namespace Soldedex.actions.timers
             try
             {
                 cancellationTokenSource = new CancellationTokenSource();
-                CancellationToken destructionToken = cancellationTokenSource.Token;
-                await Task.Delay(TimeSpan.FromSeconds(timerMessage.Wait + buffer), destructionToken);
+                await Task.Delay(TimeSpan.FromSeconds(timerMessage.Wait + buffer), cancellationTokenSource.Token);
 
                 if (timerMessage.SelectionMessageMap.Any(kvp => !canceled.Contains(kvp.Key)) && !Match.MatchDisposed && Match.TimerID == TimerID)
                 {

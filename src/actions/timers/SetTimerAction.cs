@@ -43,8 +43,7 @@ namespace Soldedex.actions.timers
             try
             {
                 cancellationTokenSource = new CancellationTokenSource();
-                CancellationToken destructionToken = cancellationTokenSource.Token;
-                await Task.Delay(TimeSpan.FromSeconds(Wait + buffer), destructionToken);
+                await Task.Delay(TimeSpan.FromSeconds(Wait + buffer), cancellationTokenSource.Token);
 
                 if (!canceled && !Match.MatchDisposed && Match.TimerID == TimerID)
                 {
