@@ -13,6 +13,7 @@ using Networking.selection.messages;
 using Soldedex.messageRouters;
 using Soldedex.utils.ids;
 using Soldedex.attributes;
+using Soldedex.data;
 using JsonFx.Json;
 using Action = Soldedex.actions.Action;
 
@@ -215,7 +216,7 @@ namespace Soldedex {
 
         public string MatchType {
             get {
-                return matchInitData.ValueForOption("matchType", "Unknown");
+                return matchInitData.ValueForOption(TCGameOptions.MatchType, "Unknown");
             }
         }
 		
@@ -224,30 +225,30 @@ namespace Soldedex {
 		/// false.
 		/// </summary>
 		public virtual bool IsTutorial { get {
-            return matchInitData.ValueForOption("isTutorial", "false") == "True";
+            return matchInitData.ValueForOption(TCGameOptions.IsTutorial, "false") == "True";
         } }
 		
 		public virtual bool IsPassAndPlay { get {
-			return matchInitData.ValueForOption("isPassAndPlay", "false") == "True";
+			return matchInitData.ValueForOption(TCGameOptions.IsPassAndPlay, "false") == "True";
 		} }
 		public virtual bool IsPBM { get {
-			return matchInitData.ValueForOption("isPBM", "false") == "True";
+			return matchInitData.ValueForOption(TCGameOptions.IsPBM, "false") == "True";
 		} }
 		/// <summary>
 		/// With no matchType option a match counts as Solo, while IsFriend and IsLive count as
 		/// false.
 		/// </summary>
 		public virtual bool IsSolo { get {
-			return matchInitData.ValueForOption("matchType", "Solo") == "Solo";
+			return matchInitData.ValueForOption(TCGameOptions.MatchType, "Solo") == "Solo";
 		} }
 		public virtual bool IsFriend { get {
-			return matchInitData.ValueForOption("matchType", "") == "Friend";
+			return matchInitData.ValueForOption(TCGameOptions.MatchType, "") == "Friend";
 		} }
 		public virtual bool IsLive { get {
-			return matchInitData.ValueForOption("matchType", "") == "Live";
+			return matchInitData.ValueForOption(TCGameOptions.MatchType, "") == "Live";
 		} }
 		public virtual bool IsCampaign { get {
-			return matchInitData.ValueForOption("isCampaign", "false") == "True";
+			return matchInitData.ValueForOption(TCGameOptions.IsCampaign, "false") == "True";
 		} }
         public bool IsAIOnly {get {
             // All returns true for an empty player list, so a match with no players counts as
@@ -257,7 +258,7 @@ namespace Soldedex {
        
 
         public void SaveInitialState(AccountID firstPlayer, SerializedGameState startingGameState, List<PlayerInfoSaveData> orderedPlayers) {
-            var scenarioID = matchInitData.ValueForOption("scenario", "");
+            var scenarioID = matchInitData.ValueForOption(TCGameOptions.Scenario, "");
             // Only human players are listed as account participants; the turn number starts at 0
             // and createdAt and lastPlayed both start at startTime.
             SaveData = new SaveData(GameID, startingGameState, firstPlayer, 
@@ -378,7 +379,7 @@ namespace Soldedex {
         public void Resign() {
             // Pending actions on the match thread are cleared first, so the results action runs
             // next instead of waiting behind old actions.
-            var thread = GetThread("match");
+            var thread = GetThread(MatchThread.MAIN_THREAD);
             thread.Clear();
             HandleResignGame();
             var winningResultsAction = GetGameResults();

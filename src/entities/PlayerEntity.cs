@@ -69,7 +69,7 @@ namespace Soldedex.entities
         public virtual IEnumerator SelectFrom(SelectionMessage selection, Match match)
         {
             yield return null;
-            MatchThread mainThread = match.GetThread("match");
+            MatchThread mainThread = match.GetThread(MatchThread.MAIN_THREAD);
             while (!mainThread.HasPendingResponse(selection.Counter))
             {
                 yield return null;

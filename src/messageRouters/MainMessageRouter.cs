@@ -32,7 +32,7 @@ namespace Soldedex.messageRouters {
 		readonly MatchThread mainThread;
 
 		public MainMessageRouter(Match match) : base(match) {
-			mainThread = match.GetThread("match");
+			mainThread = match.GetThread(MatchThread.MAIN_THREAD);
 		}
 
 		protected override bool handle(object response, string messageName, AccountID? accountID = null) {
@@ -61,11 +61,11 @@ namespace Soldedex.messageRouters {
 			if (mainThread.ConsumeCounter(counter, response)) {
 				// clear non-automatic timer thread when we receive a response
 				// automatic timers are cleared by the TimerThread itself
-				if ((match.TimerID != null) && (match.TimerType == TimerMessageRouter.SET_TIMER_MSG_NAME) && subrouters.TryGetValue("ClearTimer", out var clearTimerSubrouter)) {
+				if ((match.TimerID != null) && (match.TimerType == TimerMessageRouter.SET_TIMER_MSG_NAME) && subrouters.TryGetValue(TimerMessageRouter.CLEAR_TIMER_MSG_NAME, out var clearTimerSubrouter)) {
 					var clearmsg = new ClearTimer() { GameID = match.GameID, TimerID = match.TimerID };
 					match.TimerID = null;
-					clearTimerSubrouter.Handle(clearmsg, "ClearTimer", accountID);
-				} else if ((match.TimerID != null) && (match.TimerType == TimerMessageRouter.SET_SIMULTANEOUS_TIMER_MSG_NAME) && subrouters.TryGetValue("ClearSimultaneousTimer", out var clearSimTimerSubrouter)) {
+					clearTimerSubrouter.Handle(clearmsg, TimerMessageRouter.CLEAR_TIMER_MSG_NAME, accountID);
+				} else if ((match.TimerID != null) && (match.TimerType == TimerMessageRouter.SET_SIMULTANEOUS_TIMER_MSG_NAME) && subrouters.TryGetValue(TimerMessageRouter.CLEAR_SIMULTANEOUS_TIMER_MSG_NAME, out var clearSimTimerSubrouter)) {
 					var clearmsg = new ClearSimultaneousTimer() { GameID = match.GameID, TimerID = match.TimerID, AccountID = accountID };
 					clearSimTimerSubrouter.Handle(clearmsg, TimerMessageRouter.CLEAR_SIMULTANEOUS_TIMER_MSG_NAME, accountID);
 				}

@@ -87,7 +87,7 @@ namespace Soldedex.messageRouters {
 
 		protected override bool handle(object response, string messageName, AccountID accountID = null) {
 			if (timerThread == null) {
-				timerThread = match.GetThread("timer");
+				timerThread = match.GetThread(MatchThread.TIMER_THREAD);
 			}
 
 			switch (messageName) {
