@@ -352,8 +352,8 @@ namespace Soldedex {
 			
 			// The context root is the first entity found with no parent; it is null when no
 			// entities exist.
-			var p = Entities.Values.FirstOrDefault(a => a.Parent == null);
-			action.InheritContext(new Context(p));
+			var root = Entities.Values.FirstOrDefault(a => a.Parent == null);
+			action.InheritContext(new Context(root));
 
 			
 			var thread = GetThread(threadName);

@@ -12,9 +12,9 @@ namespace Soldedex.actions {
     PlayerEntity player;
     OpponentReaction reaction;
 
-    public AddReaction(PlayerEntity p, OpponentReaction r, Match m) : base(m) {
-      this.player = p;
-      this.reaction = r;
+    public AddReaction(PlayerEntity player, OpponentReaction reaction, Match m) : base(m) {
+      this.player = player;
+      this.reaction = reaction;
     }
 
     public override IEnumerable<Action> execute() {

@@ -16,27 +16,27 @@ namespace Soldedex.actions {
     private string cameraKey;
     private AccountID playerID;
 
-    public CameraHelper(string ck) {
-      this.cameraKey = ck;
+    public CameraHelper(string cameraKey) {
+      this.cameraKey = cameraKey;
     }
 
-    public CameraHelper(string ck, AccountID pid) {
-      this.cameraKey = ck;
-      this.playerID = pid;
+    public CameraHelper(string cameraKey, AccountID playerID) {
+      this.cameraKey = cameraKey;
+      this.playerID = playerID;
     }
 
     public Action TransitionIn(Match m) {
       return doTransition(m);
     }
 
-    public Action TransitionTo(string ck, Match m) {
-      cameraKey = ck;
+    public Action TransitionTo(string cameraKey, Match m) {
+      this.cameraKey = cameraKey;
       return doTransition(m);
     }
 
-    public Action TransitionTo(string ck, AccountID pid, Match m) {
-      cameraKey = ck;
-      playerID = pid;
+    public Action TransitionTo(string cameraKey, AccountID playerID, Match m) {
+      this.cameraKey = cameraKey;
+      this.playerID = playerID;
       return doTransition(m);
     }
 

@@ -10,10 +10,10 @@ namespace Soldedex.actions
         Entity from;
         Entity to;
 
-        public DrawCard(Entity f, Entity t, Match m) : base(m)
+        public DrawCard(Entity from, Entity to, Match m) : base(m)
         {
-            this.from = f;
-            this.to = t;
+            this.from = from;
+            this.to = to;
         }
 
         public override IEnumerable<Action> execute()

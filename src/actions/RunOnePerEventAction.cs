@@ -8,12 +8,12 @@ namespace Soldedex.actions
     {
         List<Action> actions;
 
-        static int index = 0;
-        int i;
+        static int instanceCount = 0;
+        int instanceNumber;
 
         public RunOnePerEventAction(Match m, List<Action> actions) : base(m)
         {
-            this.i = index++;
+            this.instanceNumber = instanceCount++;
             this.actions = actions;
         }
 

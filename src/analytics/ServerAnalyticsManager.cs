@@ -15,8 +15,8 @@ namespace Soldedex.analytics {
     string analyticsURL;
 
     string _game = "";
-    public ServerAnalyticsManager(string au, string game) {
-      analyticsURL = au;
+    public ServerAnalyticsManager(string analyticsURL, string game) {
+      this.analyticsURL = analyticsURL;
       _game = game;
     }
 

@@ -118,16 +118,16 @@ namespace Soldedex.messageRouters {
 					// The account comes from the last SetTimer, or is null if no timer has been
 					// set yet.
 					var accountId = currentTimer?.AccountID;
-					var ctimerAction = new ClearTimerAction(msg.TimerID, accountId, currentTimer, match);
-					timerThread.PushAction(ctimerAction.InheritContext(new Context(match.Playmat)));
+					var clearTimerAction = new ClearTimerAction(msg.TimerID, accountId, currentTimer, match);
+					timerThread.PushAction(clearTimerAction.InheritContext(new Context(match.Playmat)));
 					timerThread.Run();
 					return true;
 				}
 				case CLEAR_SIMULTANEOUS_TIMER_MSG_NAME: {
 					// Passes the latest simultaneous timer along with the clear message;
 					// currentSimTimer is null if none was set.
-					var ctimerAction = new ClearSimultaneousTimerAction(response as ClearSimultaneousTimer, currentSimTimer, match);
-					timerThread.PushAction(ctimerAction.InheritContext(new Context(match.Playmat)));
+					var clearTimerAction = new ClearSimultaneousTimerAction(response as ClearSimultaneousTimer, currentSimTimer, match);
+					timerThread.PushAction(clearTimerAction.InheritContext(new Context(match.Playmat)));
 					timerThread.Run();
 					return true;
 				}

@@ -20,10 +20,10 @@ namespace Soldedex.reactions{
         public OpponentReaction(){
 
         }
-        public OpponentReaction(EntityID a, EntityID s, int am, EntityID card){
-            Ability = a;
-            Source = s;
-            Amount = am;
+        public OpponentReaction(EntityID ability, EntityID source, int amount, EntityID card){
+            Ability = ability;
+            Source = source;
+            Amount = amount;
             Card = card;
         }
 

@@ -29,11 +29,11 @@ namespace Soldedex.triggers
         {
         }
 
-        public Trigger(EntityID source, int p, OnTrigger ot)
+        public Trigger(EntityID source, int phase, OnTrigger onTrigger)
         {
             this.source = source;
-            this.phase = p;
-            onTrigger = ot;
+            this.phase = phase;
+            this.onTrigger = onTrigger;
         }
     }
 

@@ -46,41 +46,41 @@ namespace Soldedex.tutorialScripts
         /// With exactly one TutorialAction argument this overload wins over the params one, so the
         /// event is used directly without a ChainedAction around it.
         /// </summary>
-        protected Soldedex.actions.Action When(string str, TutorialAction action)
+        protected Soldedex.actions.Action When(string eventName, TutorialAction action)
         {
             var ea = new EmitTutorialEvent(match, action, null);
-            return new WhenAction(new Event(str), ea, match);
+            return new WhenAction(new Event(eventName), ea, match);
         }
 
-        protected Soldedex.actions.Action When(string str, params TutorialAction[] actions)
+        protected Soldedex.actions.Action When(string eventName, params TutorialAction[] actions)
         {
             // Select is lazy: the EmitTutorialEvent objects are created only when the sequence is
             // enumerated, and anew on each enumeration.
             var eas = actions.Select((a) => new EmitTutorialEvent(match, a, null));
             var ea = new ChainedAction(match, eas);
-            return new WhenAction(new Event(str), ea, match);
+            return new WhenAction(new Event(eventName), ea, match);
         }
 
         /// <summary>
         /// Takes ready-made actions, so nothing is wrapped in EmitTutorialEvent.
         /// </summary>
-        protected Soldedex.actions.Action When(string str, params Soldedex.actions.Action[] actions)
+        protected Soldedex.actions.Action When(string eventName, params Soldedex.actions.Action[] actions)
         {
             var ea = new ChainedAction(match, actions);
-            return new WhenAction(new Event(str), ea, match);
+            return new WhenAction(new Event(eventName), ea, match);
         }
 
-        protected Soldedex.actions.Action WhenOnce(string str, TutorialAction action)
+        protected Soldedex.actions.Action WhenOnce(string eventName, TutorialAction action)
         {
             var ea = new EmitTutorialEvent(match, action, null);
-            return ActionDecorators.WhenOnce(ea, new Event(str));
+            return ActionDecorators.WhenOnce(ea, new Event(eventName));
         }
 
-        protected Soldedex.actions.Action WhenOnce(string str, params TutorialAction[] actions)
+        protected Soldedex.actions.Action WhenOnce(string eventName, params TutorialAction[] actions)
         {
             IEnumerable<EmitTutorialEvent> eas = actions.Select((a) => new EmitTutorialEvent(match, a, null));
             ChainedAction ea = new ChainedAction(match, eas);
-            return ActionDecorators.WhenOnce(ea, new Event(str));
+            return ActionDecorators.WhenOnce(ea, new Event(eventName));
         }
 
         /// <summary>
@@ -93,10 +93,10 @@ namespace Soldedex.tutorialScripts
             return ActionDecorators.WhenOnce(ea, evt);
         }
 
-        protected Soldedex.actions.Action WhenOnceAction(string str, params Soldedex.actions.Action[] actions)
+        protected Soldedex.actions.Action WhenOnceAction(string eventName, params Soldedex.actions.Action[] actions)
         {
             ChainedAction ea = new ChainedAction(match, actions);
-            return ActionDecorators.WhenOnce(ea, new Event(str));
+            return ActionDecorators.WhenOnce(ea, new Event(eventName));
         }
         protected Soldedex.actions.Action WhenOnceAction(Event evt, params Soldedex.actions.Action[] actions)
         {

@@ -114,7 +114,7 @@ namespace Soldedex.context.targetpickers {
         }
 
         private EntityID[] FindValidTargets() {
-            return entities.Where(_ => propertiesPhrases.All(allow => allow(context.WithTarget(_)))).Select(a => a.EntityID).ToArray();
+            return entities.Where(entity => propertiesPhrases.All(allow => allow(context.WithTarget(entity)))).Select(a => a.EntityID).ToArray();
         }
 
         public override IEnumerable<Action> pickTargets() {
@@ -206,7 +206,7 @@ namespace Soldedex.context.targetpickers {
         }
 
         public override IEnumerable<Action> pickTargets() {
-            var cards = pile.Children.Where(_ => propertiesPhrases.All(allow => allow(context.WithTarget(_))));
+            var cards = pile.Children.Where(card => propertiesPhrases.All(allow => allow(context.WithTarget(card))));
             // A negative number takes every match, so -1 on a pile with five matching children
             // gives all five; 2 gives the first two in pile order.
             if (number >= 0) {

@@ -18,10 +18,10 @@ namespace Soldedex.entities.ai
         public string notes;
         public int rank;
         protected AIChoiceContext context;
-        public AIChoice(AIChoiceContext c, int r)
+        public AIChoice(AIChoiceContext context, int rank)
         {
-            context = c;
-            rank = r;
+            this.context = context;
+            this.rank = rank;
         }
         /// <summary>
         /// Base choices have nothing to send and throw; each subclass that can answer overrides
@@ -64,7 +64,7 @@ namespace Soldedex.entities.ai
     {
 		EntityListTargetResponse response;
         readonly AbilityDefinition ability;
-        public AIChoiceEntityGrouping(AbilityDefinition ability, AIChoiceContext c,  int r) : base(c, r) {
+        public AIChoiceEntityGrouping(AbilityDefinition ability, AIChoiceContext context,  int rank) : base(context, rank) {
             this.ability = ability;
         }
         /// <summary>
@@ -92,11 +92,11 @@ namespace Soldedex.entities.ai
         readonly AbilityDefinition ability;
         int response;
 		public readonly CustomChoiceRequired selection;
-        public AIChoiceCustom(AbilityDefinition a, AIChoiceContext c,  int r) : base(c, r) {
-            ability = a;
+        public AIChoiceCustom(AbilityDefinition ability, AIChoiceContext context,  int rank) : base(context, rank) {
+            this.ability = ability;
 			// The cast throws if the context's selection is not a CustomChoiceRequired, so this
 			// variant only fits custom-choice selections.
-			selection = (CustomChoiceRequired)c.selection;
+			selection = (CustomChoiceRequired)context.selection;
         }
         /// <summary>
         /// A new response replaces the current one only on a strictly higher value. From rank 10,

@@ -12,9 +12,9 @@ namespace Soldedex.entities.ai {
 		[JsonName("fitness")]
 		public int fitness;
 
-		public IntentFitness(string i, int f) {
-			intent = i;
-			fitness = f;
+		public IntentFitness(string intent, int fitness) {
+			this.intent = intent;
+			this.fitness = fitness;
 		}
 	}
 }

@@ -11,12 +11,9 @@ namespace Soldedex.entities.ai {
     public class SimpleAIChoice {
         public int rank;
 		public EntityID target;
-        /// <summary>
-        /// The amt argument becomes the rank and orderID becomes the target.
-        /// </summary>
-        public SimpleAIChoice(EntityID orderID, int amt) {
-            rank = amt;
-			target = orderID;
+        public SimpleAIChoice(EntityID target, int rank) {
+            this.rank = rank;
+			this.target = target;
         }
         public bool IsDefaultChoice() {
             return rank == -1 && target == null;
