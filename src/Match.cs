@@ -139,7 +139,6 @@ namespace Soldedex {
 			}
 			return t;
 		}
-		bool logging;
 		
 		
 		

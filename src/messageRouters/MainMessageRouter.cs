@@ -52,7 +52,7 @@ namespace Soldedex.messageRouters {
 					break;
 				default:
 					return false;
-			};
+			}
 
 			// Which clear message is sent depends on match.TimerType, which TimerMessageRouter
 			// sets. For a plain timer, TimerID is nulled before the clear is dispatched, while a
