@@ -338,7 +338,7 @@ namespace Soldedex {
             WriteSaveData?.Invoke(SaveData, startOfTurn).Wait();
         }
 
-		public void Run(string threadName, global::Soldedex.actions.Action action) {
+		public void Run(string threadName, Action action) {
 			// The router is built on first Run, so Write must not be called before a Run.
 			if (MessageRouter == null) {
 				MessageRouter = new MainMessageRouter(this);

@@ -204,7 +204,7 @@ namespace Soldedex
         public string DebugInfo()
         {
             var inner = string.Join(", ", executeStack?.Select(a => a.Item1?.ToString() ?? "<null act>")
-                                                      .ToArray() ?? System.Linq.Enumerable.Empty<string>());
+                                                      .ToArray() ?? Enumerable.Empty<string>());
             return $"MatchThread({inner})";
         }
     }
